@@ -1,6 +1,7 @@
 using System;
 
 namespace Telviro.Common.Layers.DataLayer.Base {
+    using Telviro.Common.Base.CoreUtils;
     using Telviro.Common.Database.DatabaseLayer;
 
     /// <summary>
@@ -63,10 +64,13 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         /// <param name="i_bLogError">True jeżeli błąd ma być dołączly do main loga</param>
         public CDatabaseExceptionEx(string i_sClassName, string i_sMethod, EErrorCodeEx i_eErrorCode, 
                                     string i_sSQLQuery, string i_sParameters, string i_sComment, bool i_bLogError)
-            : base(i_sClassName, i_sMethod, EErrorCode.eNone, i_sSQLQuery, i_sParameters, i_sComment, i_bLogError) {
+            : base(i_sClassName, i_sMethod, EErrorCode.eNone, i_sSQLQuery, i_sParameters, i_sComment, false) {
             // The base class gets eNone, so the extended code is kept only here and
-            // GetErrorDescription reports it.
+            // GetErrorDescription reports it; the error is logged once that code is set.
             m_eErrorCode = i_eErrorCode;
+            if(i_bLogError) {
+                CExceptionSink.LogException(this);
+            }
         }
 
         /// <summary>
@@ -82,9 +86,12 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         /// <param name="i_bLogError">True jeżeli błąd ma być dołączly do main loga</param>
         public CDatabaseExceptionEx(string i_sClassName, string i_sMethod, EErrorCodeEx i_eErrorCode, string i_sSQLQuery, string i_sParameters, string i_sComment, 
                                     Exception i_oException, bool i_bLogError)
-            : base(i_sClassName, i_sMethod, EErrorCode.eNone, i_sSQLQuery, i_sParameters, i_sComment, i_oException, i_bLogError) {
+            : base(i_sClassName, i_sMethod, EErrorCode.eNone, i_sSQLQuery, i_sParameters, i_sComment, i_oException, false) {
             // As above: the base code stays eNone and the extended code is kept here.
             m_eErrorCode = i_eErrorCode;
+            if(i_bLogError) {
+                CExceptionSink.LogException(this);
+            }
         }
 
 
