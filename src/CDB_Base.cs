@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Data;
 using Telviro.Common.Base.CoreUtils;
@@ -552,9 +553,9 @@ namespace Telviro.Common.Layers.DataLayer.Base
         /// </summary>
         protected static String DateTimeString_Local(System.DateTime i_dtDateTime)
         {
-            // The format string has no culture argument, so the current culture could replace the
-            // ':' time separator. Style 120 expects exactly this pattern.
-            return String.Format("CONVERT(DATETIME, '{0}', 120)", i_dtDateTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            // Formatted with the invariant culture, so the current culture can't replace the ':'
+            // time separator. Style 120 expects exactly this pattern.
+            return String.Format("CONVERT(DATETIME, '{0}', 120)", i_dtDateTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -565,7 +566,7 @@ namespace Telviro.Common.Layers.DataLayer.Base
         protected static String DateTimeString_UTC(System.DateTime i_dtDateTime)
         {
             System.DateTime dtUTC = i_dtDateTime.ToUniversalTime();
-            return String.Format("CONVERT(DATETIME, '{0}', 120)", dtUTC.ToString("yyyy-MM-dd HH:mm:ss"));
+            return String.Format("CONVERT(DATETIME, '{0}', 120)", dtUTC.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Text;
 
 namespace Telviro.Common.Layers.DataLayer.Base {
@@ -45,9 +46,9 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         /// <exception cref="CDBBaseException">W przypadku braku komunikacji z BD</exception>
         /// <exception cref="CInvalidDatabaseValueException">W przypadku nieprawidłowaj wersji BD w tabeli BaseInfo</exception>
         public void GetVersion(string i_sDBType, out string o_sVersion) {
-            // The method name given here, "GetInfo", is the name that appears in log and exception
-            // output for this call.
-            StartMethod("GetInfo");
+            // The method name given here is the name that appears in log and exception output for
+            // this call.
+            StartMethod("GetVersion");
 
             CUfxAssert.StringNotEmpty(i_sDBType);
             o_sVersion = "";
@@ -78,7 +79,7 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         /// <param name="i_sDBType">Typ produktu</param>
         /// <param name="i_sNewVersion">Nowa wersja</param>
         public void SetVersion(string i_sDBType, string i_sNewVersion) {
-            StartMethod("GetInfo");
+            StartMethod("SetVersion");
 
             CUfxAssert.StringNotEmpty(i_sDBType);
             CUfxAssert.StringNotEmpty(i_sNewVersion);
@@ -105,9 +106,9 @@ namespace Telviro.Common.Layers.DataLayer.Base {
             oSb.AppendFormat("UPDATE BaseInfo SET Version = '{0}', ", EscapeSqlLiteral(i_sNewVersion));
             // Style 120 reads yyyy-mm-dd hh:mi:ss (24-hour), matching this format string, e.g.
             // 2020-01-31 14:05:00; no time-zone conversion is done.
-            oSb.AppendFormat(" VersionDate = CONVERT(DATETIME, '{0}', 120), ", i_tmVersionDate.ToString("yyyy-MM-dd HH:mm:ss"));
+            oSb.AppendFormat(" VersionDate = CONVERT(DATETIME, '{0}', 120), ", i_tmVersionDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
             // LastUpdateDate uses the local clock of the client, not the server.
-            oSb.AppendFormat(" LastUpdateDate = CONVERT(DATETIME, '{0}', 120) ", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            oSb.AppendFormat(" LastUpdateDate = CONVERT(DATETIME, '{0}', 120) ", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
             oSb.AppendFormat(" WHERE DBType = '{0}' ", EscapeSqlLiteral(i_sDBType));
             string sCommand = oSb.ToString();
 

@@ -59,9 +59,9 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         /// <param name="i_sCmd">Zadana komenda SQL</param>
         /// <returns>Succesfuly / unsuccesfuly</returns>
         protected bool Find_Command(string i_sCmd) {
-            // Replaces any earlier result, but m_nPos is not reset, so a second Find_Command on
-            // the same object goes on from the old position.
+            // Replaces any earlier result; GetRow starts again from its first row.
             m_oDataTable = ExecuteDataTable(i_sCmd);
+            m_nPos = 0;
             // Assumes ExecuteDataTable never returns null; an empty table gives false.
             if(m_oDataTable.Rows.Count > 0) {
                 return true;

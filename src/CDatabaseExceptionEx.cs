@@ -160,10 +160,13 @@ namespace Telviro.Common.Layers.DataLayer.Base {
         }
 
         /// <summary>
-        /// Returns the enum member name; with the constructors that take the base error code it is
-        /// always "eNone", because m_eErrorCode is never set there.
+        /// Returns the enum member name; with the constructors that take the base error code
+        /// m_eErrorCode stays eNone, so the base code is described.
         /// </summary>
         protected override string GetErrorDescription() {
+            if(m_eErrorCode == EErrorCodeEx.eNone) {
+                return base.GetErrorDescription();
+            }
             return m_eErrorCode.ToString();
         }
         #endregion

@@ -27,12 +27,12 @@ namespace Telviro.Common.Layers.DataLayer.Base.Tests {
         }
 
         [Fact]
-        public void UnknownDBType_RaisesNoRows() {
+        public void UnknownDBType_RaisesNoRows_NamingTheMethod() {
             string sVersion;
             var oException = Assert.Throws<CDatabaseExceptionEx>(() => m_oVersioner.GetVersion("Nope", out sVersion));
-            Assert.Contains(" - eIntegrityError_NoRows", oException.Message);
+            Assert.Contains("CDB_BaseInfo.GetVersion - eIntegrityError_NoRows", oException.Message);
             oException = Assert.Throws<CDatabaseExceptionEx>(() => m_oVersioner.SetVersion("Nope", "1.0"));
-            Assert.Contains(" - eIntegrityError_NoRows", oException.Message);
+            Assert.Contains("CDB_BaseInfo.SetVersion - eIntegrityError_NoRows", oException.Message);
         }
     }
 }

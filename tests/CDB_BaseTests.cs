@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using Telviro.Common.Database.DatabaseLayer;
 using Xunit;
 
@@ -116,6 +117,26 @@ namespace Telviro.Common.Layers.DataLayer.Base.Tests {
                 Assert.Throws<CDatabaseExceptionEx>(() => oQuiet.ExecuteNonQuery_MandatoryRow("DELETE FROM TestItems WHERE Id = 9"));
                 Assert.Equal("", oLog.p_sText);
             }
+        }
+
+        [Fact]
+        public void DateLiterals_UnderCultureWithOtherTimeSeparator_AreStyle120() {
+            var tmDate = new DateTime(2015, 3, 7, 14, 5, 9, DateTimeKind.Local);
+            var oCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            oCulture.DateTimeFormat.TimeSeparator = ".";
+            CultureInfo oSavedCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = oCulture;
+            try {
+                new CDB_BaseInfo(null).SetVersionWithDate("O'Brien", "0.2", tmDate);
+                ExecuteNonQuery_MandatoryRow("UPDATE BaseInfo SET VersionDate = " + DateTimeString_Local(tmDate)
+                                             + ", LastUpdateDate = " + DateTimeString_UTC(tmDate) + " WHERE DBType = 'Main'");
+            } finally {
+                CultureInfo.CurrentCulture = oSavedCulture;
+            }
+            Assert.Equal("2015-03-07 14:05:09", CDB_TestDatabase.Scalar("SELECT VersionDate FROM BaseInfo WHERE DBType = 'O''Brien'"));
+            Assert.Equal("2015-03-07 14:05:09", CDB_TestDatabase.Scalar("SELECT VersionDate FROM BaseInfo WHERE DBType = 'Main'"));
+            Assert.Equal(tmDate.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+                         CDB_TestDatabase.Scalar("SELECT LastUpdateDate FROM BaseInfo WHERE DBType = 'Main'"));
         }
 
         private static CSQLCommandContainer Command(string i_sCommand, int i_nId) {

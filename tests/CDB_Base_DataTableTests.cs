@@ -12,9 +12,12 @@ namespace Telviro.Common.Layers.DataLayer.Base.Tests {
         }
 
         [Fact]
-        public void FindCommand_GetRow_WalkTheRows() {
+        public void FindCommand_GetRow_WalkEachSearchFromItsFirstRow() {
             Assert.True(Find_Command("SELECT Id FROM TestItems ORDER BY Id"));
             Assert.Equal(1L, GetRow()["Id"]);
+            Assert.Equal(2L, GetRow()["Id"]);
+
+            Assert.True(Find_Command("SELECT Id FROM TestItems WHERE Id > 1 ORDER BY Id"));
             Assert.Equal(2L, GetRow()["Id"]);
             Assert.Equal(3L, GetRow()["Id"]);
             Assert.Null(GetRow());

@@ -25,6 +25,9 @@ namespace Telviro.Common.Layers.DataLayer.Base.Tests {
             var oException = new CDatabaseExceptionEx("CX", "M", CDatabaseExceptionEx.EErrorCodeEx.eIntegrityError_NoRows, "SELECT 1", "@Id=1", "note", false);
             Assert.Equal("Database Extended Exception - CX.M - eIntegrityError_NoRows: note", oException.Message);
             Assert.Equal(oException.Message + " - SQL: SELECT 1 - Parameters: @Id=1", oException.GetLongMessage());
+
+            oException = new CDatabaseExceptionEx("CX", "M", CDatabaseException.EErrorCode.eExecuteError, null, null, null, new Exception(), false);
+            Assert.Equal("Database Extended Exception - CX.M - eExecuteError: ", oException.Message);
         }
     }
 }
