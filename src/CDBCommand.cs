@@ -229,8 +229,9 @@ namespace Telviro.Common.Layers.DataLayer.Base {
                     m_dbcConnection.Dispose();
                 }
                 m_dbcConnection = null;
-                // Rethrows the original exception after cleanup; m_bOwnConnection stays true,
-                // which does no harm because the connection is null.
+                // Rethrows the original exception after cleanup; the object no longer owns a
+                // connection, so one given later to AssureConnection is not disposed here.
+                m_bOwnConnection = false;
                 throw;
             }
         }
