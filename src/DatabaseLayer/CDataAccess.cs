@@ -79,7 +79,7 @@ namespace Telviro.Common.Database.DatabaseLayer {
         /// The command is left undisposed: it lives as long as the reader that it returns.
         /// </summary>
         public IDataReader ExecuteReader(CSQLCommandContainer i_oCommand, CDBConnection i_dbcConnection) {
-            return Run(i_oCommand, i_dbcConnection, dbcConnection => (IDataReader)CreateCommand(dbcConnection, i_oCommand, null).ExecuteReader());
+            return Run(i_oCommand, i_dbcConnection, dbcConnection => CreateCommand(dbcConnection, i_oCommand, null).ExecuteReader());
         }
 
         #endregion Execute Commands
